@@ -43,7 +43,7 @@ namespace LansaTra.WW.Tests
                 case "uninstalled": app["IsInstalled"] = false; message = SharedResx.Msg_NotInstalled; title = SharedResx.Msg_ApplicationProblem; break;
                 case "noini": message = SharedResx.Msg_SettingsFileNotFound; break;
                 case "noconnection": data.Ini = data.Ini.Replace("DatabaseConnection=", "Unused="); break;
-                case "nopassword": data.Ini = data.Ini.Replace(TestData.Encrypt("Server=127.0.0.1,1;Database=WWDB;UID=sa;PWD=secret"), TestData.Encrypt("Server=127.0.0.1,1;Database=WWDB;UID=sa")); break;
+                case "nopassword": data.Ini = data.Ini.Replace(data.Connection(1), data.Connection(1, "")); break;
             }
             var context = data.Write(out var session, writeIni: problem != "noini");
 

@@ -27,10 +27,11 @@ namespace LansaTra.WW.Tests
                 { 'ORGID': 'SAMINC', 'CONAME': 'Sample Company Inc', 'DBTYPE': 1 },
                 { 'ORGID': 'OTHER', 'CONAME': 'Not set up', 'DBTYPE': 1 } ] } } }");
         public string Ini { get; set; }
+        public string Database { get; } = "WW" + Guid.NewGuid().ToString("N");
 
         public TestData(int port = 1)
         {
-            Ini = "[Settings]\nDatabaseConnection=" + Encrypt("Server=127.0.0.1," + port + ";Database=WWDB;UID=sa;PWD=secret") +
+            Ini = "[Settings]\nDatabaseConnection=" + Connection(port) +
                   "\nDatabaseConnectionTimeout=5\nAdminUser=" + Encrypt("ADMIN") + "\nAdminPassword=" + Encrypt("ADMIN") +
                   "\n[Email]\nServer=smtp.example.com\nPort=25\nEnableSSL=yes\nUser=mailer\nPassword=" + Encrypt("mail") + "\nFrom=ww@example.com" +
                   "\n[DocStar]\nServer=docstar.example.com" +
@@ -38,6 +39,9 @@ namespace LansaTra.WW.Tests
                   "\nApprovalLevelAmount1=1500.50\nApprovalLevelAmount2=100000\nApprovalCheckbox=2\nApprovalCheckboxAmount=250.75\nSubmitterCanApprove=no\nEmailFinalApproval= cfo@example.com \n" +
                   "[SAMINC]\nApprovalLevels=1\nApprovalUsers1=" + Encrypt("ADMIN") + "\n";
         }
+
+        /// <summary>The INI's encrypted connection value for the stand-in server on the port.</summary>
+        public string Connection(int port, string password = ";PWD=secret") => Encrypt("Server=127.0.0.1," + port + ";Database=" + Database + ";UID=sa" + password);
 
         public static string Encrypt(string text) => Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
 

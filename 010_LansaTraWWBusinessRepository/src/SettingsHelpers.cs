@@ -38,8 +38,6 @@ namespace LansaTra.WW.BusinessRepository
                 generalSettings.Msgs.Add(new EntityError { Message = "Unable to read list of Sage 300 users.", Priority=Priority.Error });
             }
 
-            // GetOrgs returns true even when it fails part way, so an empty or partial company
-            // list is possible here.
             if (GetOrgs(context, session, generalSettings))
             {
                 if (generalSettings.Orgs.Count == 0)
@@ -479,8 +477,6 @@ namespace LansaTra.WW.BusinessRepository
                             {
                                 companySettings.CompanyName = view.Fields.FieldByID(1).Value.ToString();
                             }
-                            // Add throws on a duplicate organisation id, which the catch below
-                            // turns into success.
                             settings.Orgs.Add(OrgID, companySettings);
                         }
                     }
@@ -489,7 +485,7 @@ namespace LansaTra.WW.BusinessRepository
             }
             catch
             {
-                return true;
+                return false;
             }
             finally
             {
@@ -679,9 +675,7 @@ namespace LansaTra.WW.BusinessRepository
             try
             {
                 var name = string.Format("{0}{1}", Settings.Default.INI_KEY_COMPANY_APPROVAL_LEVEL_AMOUNT, Level);
-                // Limits are read as whole numbers, so a value such as "1500.50" fails to convert
-                // and gives 0.
-                return (decimal)Convert.ToInt32(iniFile.IniReadValue(Section, name));
+                return Convert.ToDecimal(iniFile.IniReadValue(Section, name));
             }
             catch (Exception)
             {
