@@ -22,3 +22,32 @@ namespace LansaTra.WW.Models.Enums
         ApprovedUpToAmount
     }
 }
+
+namespace LansaTra.WW.Models.Enums
+{
+    public enum AuditReportType
+    {
+        Summary,
+        Detail
+    }
+
+    /// <summary>AP batch types, as the ERP numbers them.</summary>
+    public enum BatchType
+    {
+        Entered = 1,
+        Imported,
+        Generated,
+        System,
+        External
+    }
+
+    /// <summary>The status of a batch: Open as the ERP has it, OpenAndApproved once its approval is complete.</summary>
+    public enum BatchStatus
+    {
+        Open = 1,
+        OpenAndApproved,
+        ReadyToPost,
+        Posted,
+        InProgress
+    }
+}

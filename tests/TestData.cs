@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Entity;
 using Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Landlord;
 using Sage.CA.SBS.ERP.Sage300.Common.Models;
+using Sage.CA.SBS.ERP.Sage300.Common.Web;
 using Unity;
 
 namespace LansaTra.WW.Tests
@@ -25,7 +26,16 @@ namespace LansaTra.WW.Tests
                 { 'ORGID': 'SYSTEM', 'CONAME': 'System database', 'DBTYPE': 0 },
                 { 'ORGID': 'SAMLTD', 'CONAME': 'Sample Company Ltd', 'DBTYPE': 1 },
                 { 'ORGID': 'SAMINC', 'CONAME': 'Sample Company Inc', 'DBTYPE': 1 },
-                { 'ORGID': 'OTHER', 'CONAME': 'Not set up', 'DBTYPE': 1 } ] } } }");
+                { 'ORGID': 'OTHER', 'CONAME': 'Not set up', 'DBTYPE': 1 } ] },
+              'AP0030': { 'Records': [
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 1, 'BATCHDESC': 'Big payments', 'DATEBTCH': 20261201, 'IDBANK': 'BANK1', 'BATCHTYPE': 1, 'BATCHSTAT': 1, 'AMTENTR': 3200 },
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 2, 'BATCHDESC': 'Posted', 'DATEBTCH': 20261202, 'IDBANK': 'BANK1', 'BATCHTYPE': 1, 'BATCHSTAT': 4, 'AMTENTR': 10 },
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 3, 'BATCHDESC': 'Small payment', 'DATEBTCH': 20261203, 'IDBANK': 'BANK2', 'BATCHTYPE': 2, 'BATCHSTAT': 1, 'AMTENTR': 200 } ] },
+              'AP0031': { 'Records': [
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 1, 'CNTENTR': 1, 'IDVEND': 'V100', 'NAMERMIT': 'Paper Supplies', 'AMTRMIT': 1000 },
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 1, 'CNTENTR': 2, 'IDVEND': 'V200', 'NAMERMIT': 'Office Rent', 'AMTRMIT': 2000 },
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 1, 'CNTENTR': 3, 'IDVEND': 'V300', 'NAMERMIT': 'Coffee', 'AMTRMIT': 200 },
+                { 'AUDTORG': 'SAMLTD', 'CNTBTCH': 3, 'CNTENTR': 1, 'IDVEND': 'V300', 'NAMERMIT': 'Coffee', 'AMTRMIT': 200 } ] } } }");
         public string Ini { get; set; }
         public string Database { get; } = "WW" + Guid.NewGuid().ToString("N");
 
@@ -56,10 +66,19 @@ namespace LansaTra.WW.Tests
             var erpFile = Path.Combine(Directory, "erp.json");
             File.WriteAllText(erpFile, Erp.ToString());
             session = new BusinessEntitySession(erpFile);
-            var tenant = Guid.NewGuid();
             var container = new UnityContainer();
-            container.RegisterInstance<ILandlordRepository>(new LandlordRepository { [tenant] = Directory });
-            return new Context { Container = container, TenantId = tenant, ApplicationUserId = user, Company = "SAMLTD" };
+            container.RegisterInstance<ILandlordRepository>(Landlord);
+            return new Context { Container = container, TenantId = Tenant, ApplicationUserId = user, Company = "SAMLTD" };
+        }
+
+        public Guid Tenant { get; } = Guid.NewGuid();
+        public LandlordRepository Landlord => new LandlordRepository { [Tenant] = Directory };
+
+        /// <summary>Writes the files and loads the module as the web host does; gives the host's context for the user.</summary>
+        public Context Host(string user = "ADMIN", string company = "SAMLTD")
+        {
+            Write(out var session);
+            return new WebHost(AppDomain.CurrentDomain.BaseDirectory, session, Landlord).CreateContext(Tenant, user, company);
         }
     }
 }

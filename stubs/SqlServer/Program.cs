@@ -269,10 +269,10 @@ class TdsConnection(Stream stream, string folder, string[] initFiles)
                 if (count > 0)
                 {
                     Results(stmt, count, rows);
-                    Done(rpc ? 0xFF : 0xFD, 0x10 | (more ? 1 : 0), rows.Count);
+                    Done(rpc ? 0xFF : 0xFD, 0x10 | (more ? 1 : 0), rows.Count, 0xC1);
                 }
                 else
-                    Done(rpc ? 0xFF : 0xFD, 0x10 | (more ? 1 : 0), raw.sqlite3_changes(db.Handle));
+                    Done(rpc ? 0xFF : 0xFD, 0x10 | (more ? 1 : 0), raw.sqlite3_changes(db.Handle), 0);
             }
         }
         if (rpc) Done(0xFE, 0, 0);
@@ -369,11 +369,12 @@ class TdsConnection(Stream stream, string folder, string[] initFiles)
         Done(rpc ? 0xFE : 0xFD, 0x02, 0);
     }
 
-    void Done(int token, int status, long rows)
+    // The client counts rows affected only for a command other than SELECT (0xC1).
+    void Done(int token, int status, long rows, int command = 0)
     {
         output.WriteByte((byte)token);
         U16(status);
-        U16(0xC1);
+        U16(command);
         output.Write(BitConverter.GetBytes(rows));
     }
 
