@@ -75,10 +75,13 @@ namespace LansaTra.WW.Tests
         public LandlordRepository Landlord => new LandlordRepository { [Tenant] = Directory };
 
         /// <summary>Writes the files and loads the module as the web host does; gives the host's context for the user.</summary>
-        public Context Host(string user = "ADMIN", string company = "SAMLTD")
+        public Context Host(string user = "ADMIN", string company = "SAMLTD") => Host(out _, user, company);
+
+        public Context Host(out WebHost host, string user = "ADMIN", string company = "SAMLTD")
         {
             Write(out var session);
-            return new WebHost(AppDomain.CurrentDomain.BaseDirectory, session, Landlord).CreateContext(Tenant, user, company);
+            host = new WebHost(AppDomain.CurrentDomain.BaseDirectory, session, Landlord);
+            return host.CreateContext(Tenant, user, company);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace ASP {
     /// Emits a script block defining the global object submitBatchResources, whose five properties
     /// hold translated texts for the batch-submission page.
     /// </summary>
+    [System.Web.WebPages.PageVirtualPathAttribute("~/Areas/WW/Views/SubmitBatch/Partials/_localization.cshtml")]
     public class _Page_Areas_WW_Views_SubmitBatch_Partials__Localization_cshtml : System.Web.Mvc.WebViewPage<object> {
         
         public _Page_Areas_WW_Views_SubmitBatch_Partials__Localization_cshtml() {

@@ -60,13 +60,13 @@ namespace ASP {
     using System.Web.WebPages;
     
     #line 2 "..\..\Areas\WW\Views\_LansaTraShared.cshtml"
-    using WWControllers;
+    using LansaTra.WW.Web.Areas.WW.Controllers;
     
     #line default
     #line hidden
     
     #line 1 "..\..\Areas\WW\Views\_LansaTraShared.cshtml"
-    using WWModels;
+    using LansaTra.WW.Web.Areas.WW.Models;
     
     #line default
     #line hidden

@@ -15,6 +15,7 @@ namespace ASP {
     /// Partial view that emits one script block defining the global approvalStatusResources object,
     /// which the page's scripts read for translated column labels.
     /// </summary>
+    [System.Web.WebPages.PageVirtualPathAttribute("~/Areas/WW/Views/ApprovalStatus/Partials/_Localization.cshtml")]
     public class _Page_Areas_WW_Views_ApprovalStatus_Partials__Localization_cshtml : System.Web.Mvc.WebViewPage<object> {
         
         public _Page_Areas_WW_Views_ApprovalStatus_Partials__Localization_cshtml() {

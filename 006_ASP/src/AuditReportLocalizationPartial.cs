@@ -5,6 +5,7 @@ namespace ASP
     /// property name here is the name browser script must use, so renaming an entry changes the
     /// lookup.
     /// </summary>
+    [System.Web.WebPages.PageVirtualPathAttribute("~/Areas/WW/Views/AuditReport/Partials/_Localization.cshtml")]
     public class AuditReportLocalizationPartial : System.Web.Mvc.WebViewPage<object>
     {
         public AuditReportLocalizationPartial()

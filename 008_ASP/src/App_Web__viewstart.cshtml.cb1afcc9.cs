@@ -13,7 +13,7 @@ namespace ASP
     using System.Web.WebPages;
     
     #line 1 "/Areas/WW/Views/_ViewStart.cshtml"
-    using CommonLanguage;
+    using Sage.CA.SBS.ERP.Sage300.Common.Resources;
     
     #line default
     #line hidden

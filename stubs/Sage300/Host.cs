@@ -84,13 +84,16 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Bootstrap
 
 namespace Sage.CA.SBS.ERP.Sage300.Common.Web
 {
-    /// <summary>The web host's part: loads the modules of a folder and makes a context per user.</summary>
-    public class WebHost
+    /// <summary>The web host's part: loads the modules of a folder, makes a context per user and renders pages (WebViews.cs).</summary>
+    public partial class WebHost
     {
+        private readonly string _moduleFolder;
+
         public IUnityContainer Container { get; } = new UnityContainer();
 
         public WebHost(string moduleFolder, IBusinessEntitySession session, ILandlordRepository landlord)
         {
+            _moduleFolder = moduleFolder;
             Container.RegisterInstance(session);
             Container.RegisterInstance(landlord);
             using (var catalog = new DirectoryCatalog(moduleFolder, "LansaTra.*.dll"))

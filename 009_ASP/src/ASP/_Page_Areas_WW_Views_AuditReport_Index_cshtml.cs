@@ -11,8 +11,8 @@ namespace ASP
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
-    using WW.Controllers;
-    using WW.Models;
+    using LansaTra.WW.Web.Areas.WW.Controllers;
+    using LansaTra.WW.Web.Areas.WW.Models;
     
     
     #line 1 "..\..\Areas\WW\Views\AuditReport\Index.cshtml"
@@ -23,7 +23,6 @@ namespace ASP
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("MicrosoftWebAppPrecompilationTool", "10.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Areas/WW/Views/AuditReport/Index.cshtml")]
-    [System.Web.WebPages.RazorDependencyAttribute("~/Areas/WW/Views/AuditReport/Index.cshtml", "sha1:34964c31846953cbc272e7f5f30ac9f1d7321266", 638484347841404416L)]
     public class _Page_Areas_WW_Views_AuditReport_Index_cshtml : System.Web.Mvc.WebViewPage<dynamic>
     {
         public _Page_Areas_WW_Views_AuditReport_Index_cshtml()

@@ -10,12 +10,11 @@ namespace __ASP
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
-    using WW.Controllers;
-    using WW.Models;
+    using LansaTra.WW.Web.Areas.WW.Controllers;
+    using LansaTra.WW.Web.Areas.WW.Models;
     
     
     [System.Runtime.CompilerServices.CompilerGlobalScopeAttribute()]
-    [System.Runtime.CompilerServices.ReferenceAssemblyAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("WebPageCodeDOMTreeGenerator", "4.0.0.0")]
     internal class FastObjectFactory_app_web_index_cshtml_365c84b7
     {
