@@ -48,17 +48,18 @@ namespace LansaTra.WW.Tests
         }
 
         [Theory]
-        [InlineData("6")]
-        [InlineData("4")]
-        public void ADataLevelOtherThanFiveIsRefused(string level)
+        [InlineData("UPDATE [PARAMS] SET [VALUE] = '6'", true)]
+        [InlineData("UPDATE [PARAMS] SET [VALUE] = '4'", false)]
+        [InlineData("DROP TABLE [PARAMS]", false)]
+        public void ADataLevelOtherThanFiveIsRefused(string change, bool newer)
         {
             var data = new TestData(_sql.Port);
-            _sql.Execute(data.Database, "UPDATE [PARAMS] SET [VALUE] = '" + level + "' WHERE [NAME] = 'DATALEVEL'");
+            _sql.Execute(data.Database, change);
             var context = data.Write(out var session);
 
             var ex = Assert.Throws<BusinessException>(() => SettingsHelpers.GetGeneralSettings(context, session));
 
-            Assert.Equal(new[] { level == "6" ? SharedResx.Msg_VersionNotCompatible : SharedResx.Msg_VersionNeedsConversion, SharedResx.Msg_ErrorConnectingToApprovalDb },
+            Assert.Equal(new[] { newer ? SharedResx.Msg_VersionNotCompatible : SharedResx.Msg_VersionNeedsConversion, SharedResx.Msg_ErrorConnectingToApprovalDb },
                          ex.Errors.Select(e => e.Message));
         }
 
