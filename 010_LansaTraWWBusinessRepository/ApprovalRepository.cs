@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json;
 using Sage.CA.SBS.ERP.Sage300.Common.Exceptions;

@@ -2,7 +2,6 @@
 // modules' IBootstrapperTask exports with MEF and runs those for Web, in order, into one Unity container,
 // with the ERP session and landlord registered; each user gets a Context over a child container.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
