@@ -45,7 +45,7 @@ namespace LansaTra.WW.BusinessRepository
 
         protected static int ToDbDate(DateTime date) => date.Year * 10000 + date.Month * 100 + date.Day;
 
-        private static DateTime FromDbDate(int date) => date == 0 ? DateTime.MinValue : new DateTime(date / 10000, date / 100 % 100, date % 100);
+        protected static DateTime FromDbDate(int date) => date == 0 ? DateTime.MinValue : new DateTime(date / 10000, date / 100 % 100, date % 100);
 
         /// <summary>Runs the work on an open connection to the approval database.</summary>
         protected T WithDatabase<T>(Func<SqlConnection, T> work)

@@ -79,11 +79,10 @@ namespace LansaTra.WW.BusinessRepository
             {
                 throw Refusal("Batch " + model.BatchNumber + " is not open.");
             }
-            var date = Convert.ToInt32(view.Fields.FieldByName("DATEBTCH").Value);
             var batch = new PaymentBatch
             {
                 OrgId = Context.Company, BatchNumber = model.BatchNumber, Description = view.Fields.FieldByName("BATCHDESC").Value.ToString(),
-                BatchDate = new DateTime(date / 10000, date / 100 % 100, date % 100), Bank = view.Fields.FieldByName("IDBANK").Value.ToString(),
+                BatchDate = FromDbDate(Convert.ToInt32(view.Fields.FieldByName("DATEBTCH").Value)), Bank = view.Fields.FieldByName("IDBANK").Value.ToString(),
                 BatchType = (BatchType)Convert.ToInt32(view.Fields.FieldByName("BATCHTYPE").Value), Status = BatchStatus.Open, CurrentLevel = 1,
                 Submitter = Context.ApplicationUserId, Amount = Convert.ToDecimal(view.Fields.FieldByName("AMTENTR").Value)
             };
