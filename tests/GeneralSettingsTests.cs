@@ -1,4 +1,3 @@
-using System.Linq;
 using LansaTra.WW.BusinessRepository;
 using LansaTra.WW.Models.Enums;
 using LansaTra.WW.Resources;
@@ -59,8 +58,8 @@ namespace LansaTra.WW.Tests
 
             var ex = Assert.Throws<BusinessException>(() => SettingsHelpers.GetGeneralSettings(context, session));
 
-            Assert.Equal(new[] { newer ? SharedResx.Msg_VersionNotCompatible : SharedResx.Msg_VersionNeedsConversion, SharedResx.Msg_ErrorConnectingToApprovalDb },
-                         ex.Errors.Select(e => e.Message));
+            Assert.Equal(SharedResx.Msg_ApplicationProblem, ex.Message);
+            Assert.Equal(newer ? SharedResx.Msg_VersionNotCompatible : SharedResx.Msg_VersionNeedsConversion, Assert.Single(ex.Errors).Message);
         }
 
         [Fact]

@@ -194,6 +194,10 @@ namespace LansaTra.WW.BusinessRepository
                     }
                 }                
             }
+            catch (BusinessException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 settings.Msgs.Add(new EntityError { Message = SharedResx.Msg_ErrorConnectingToApprovalDb, Priority = Priority.Error });
@@ -556,7 +560,7 @@ namespace LansaTra.WW.BusinessRepository
                         // Banks with no approvers at any level are not stored.
                         if (bankWorkflowSettings.AnyApprovers)
                         {
-                            companySettings.BankWorkflowSettings.Add(bankCode, bankWorkflowSettings);
+                            companySettings.BankWorkflowSettings.Add(bankCode.Trim(), bankWorkflowSettings);
                         }
                     }
                 }
