@@ -15,7 +15,7 @@ namespace ASP
         {
             get
             {
-                return (Context.ApplicationInstance);
+                return Context.ApplicationInstance;
             }
         }
 

@@ -32,7 +32,7 @@ namespace ASP
         {
             get
             {
-                return ((System.Web.WebPages.WebPageExecutingBase)(this)).Context.ApplicationInstance;
+                return this.Context.ApplicationInstance;
             }
         }
         public override void Execute()

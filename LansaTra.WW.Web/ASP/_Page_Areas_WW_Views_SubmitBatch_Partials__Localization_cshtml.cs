@@ -28,7 +28,7 @@ namespace ASP {
         
         protected System.Web.HttpApplication ApplicationInstance {
             get {
-                return ((System.Web.HttpApplication)(this.Context.ApplicationInstance));
+                return this.Context.ApplicationInstance;
             }
         }
         

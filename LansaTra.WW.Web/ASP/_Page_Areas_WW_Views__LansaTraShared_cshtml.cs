@@ -79,7 +79,7 @@ namespace ASP {
         }
         protected System.Web.HttpApplication ApplicationInstance {
             get {
-                return ((System.Web.WebPages.WebPageExecutingBase)(this)).Context.ApplicationInstance;
+                return this.Context.ApplicationInstance;
             }
         }
         public override void Execute() {

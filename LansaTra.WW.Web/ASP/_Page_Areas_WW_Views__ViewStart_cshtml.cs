@@ -31,7 +31,7 @@ namespace ASP
         {
             get
             {
-                return (System.Web.HttpApplication)(this.Context.ApplicationInstance);
+                return this.Context.ApplicationInstance;
             }
         }
 
