@@ -352,7 +352,7 @@ namespace LansaTra.WW.BusinessRepository
                 return false;
         }
 
-        private static int IniValueToIntInt(string sValue, int iDefault = 0)
+        private static int IniValueToInt(string sValue, int iDefault = 0)
         {
             if (string.IsNullOrEmpty(sValue))
                 return iDefault;
@@ -581,7 +581,7 @@ namespace LansaTra.WW.BusinessRepository
 
             text = iniFile.IniReadValue(OrgID, Settings.Default.INI_KEY_COMPANY_APPROVAL_CHKBOX);
             // Missing or non-numeric text gives 0, cast to DefaultApprovalStatus.
-            companySettings.ApprovalDefault = (DefaultApprovalStatus)IniValueToIntInt(text);
+            companySettings.ApprovalDefault = (DefaultApprovalStatus)IniValueToInt(text);
 
             text = iniFile.IniReadValue(OrgID, Settings.Default.INI_KEY_COMPANY_APPROVAL_CHKBOX_AMT);
             companySettings.ApprovalAmount = IniValueToDecimal(text);
